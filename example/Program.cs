@@ -1,5 +1,4 @@
-// Plays Unity's part for the project's scripts: builds one scene as a scene file and the Inspector would,
-// calls the editor's parts, plays frames through the stand-in engine's player loop and prints what happened.
+// Plays Unity's part: builds one scene as a scene file would, calls the editor's parts, plays frames and prints what happened.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -27,17 +26,14 @@ Button exit = AddButton("Exit", panel, Button.ButtonType.nothing);
 exit.isExit = true;
 
 Console.WriteLine("== Menu");
-show.gameObject.SendMessage("OnMouseDown");
-Play(0.5f, menu);
-Console.WriteLine("Show pressed, 0.5 s: Load locked " + load.ButtonLocked + ", Close locked " + close.ButtonLocked);
-Play(0.6f, menu);
-Console.WriteLine("1.1 s: Load locked " + load.ButtonLocked + "; Panel active " + panel.activeSelf + ", Options active " + options.activeSelf);
 
-foreach(Button button in new Button[] { close, show, nothing, load, exit })
+foreach(Button button in new Button[] { show, close, show, nothing, load, exit })
 {
 	button.gameObject.SendMessage("OnMouseDown");
-	Play(1.1f, menu);
-	Console.WriteLine(button.name + " pressed: Panel active " + panel.activeSelf + ", Options active " + options.activeSelf);
+	Play(0.5f, menu);
+	string locked = "Load locked at 0.5 s " + load.ButtonLocked;
+	Play(0.6f, menu);
+	Console.WriteLine(button.name + " pressed: " + locked + ", at 1.1 s " + load.ButtonLocked + "; Panel " + panel.activeSelf + ", Options " + options.activeSelf);
 }
 
 Console.WriteLine("== First level unlock");
@@ -90,7 +86,7 @@ Create("c", spline.gameObject, new Vector3(4, 0, 4));
 Create("d", spline.gameObject, new Vector3(0, 0, 4));
 spline.CreateSpline();
 Transform box = spline.transform.FindChild(fx_spline.SPLINES_BOX);
-Console.WriteLine("baked " + box.childCount + " points: " + string.Join(" ", box.Cast<Transform>().Select(point => point.position)));
+Console.WriteLine(box.childCount + " points: " + string.Join(" ", box.Cast<Transform>().Select(point => point.position)));
 
 fx_splineMove follower = Create("Follower", null, Vector3.zero).AddComponent<fx_splineMove>();
 follower.fxSpline = spline;

@@ -15,8 +15,6 @@ public struct Vector2
 		this.x = x;
 		this.y = y;
 	}
-
-	public override string ToString() => Mathf.Format(x, y);
 }
 
 public struct Vector3

@@ -177,9 +177,9 @@ public class Material : Object
 // keeps what it is given; the rest is the renderer's work, and does nothing here
 public class Mesh : Object
 {
-	public Vector3[] vertices { get; set; } = new Vector3[0];
-	public int[] triangles { get; set; } = new int[0];
-	public Vector2[] uv { get; set; } = new Vector2[0];
+	public Vector3[] vertices { get; set; }
+	public int[] triangles { get; set; }
+	public Vector2[] uv { get; set; }
 
 	public void Clear()
 	{
