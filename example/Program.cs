@@ -2,8 +2,7 @@
 using System;
 using System.Linq;
 using UnityEngine;
-
-const float dt = 0.02f;
+using static Scene;
 
 // the menu: a panel of buttons and an options panel, under the object that locks them
 GameObject menu = Create("Menu", null, Vector3.zero);
@@ -43,20 +42,14 @@ Play(dt, Create("Unlock", null, Vector3.zero).AddComponent<FirstLevelUnlock>().g
 Console.WriteLine(key + " after: " + PlayerPrefs.GetInt(key, 0));
 
 Console.WriteLine("== Moving platform");
-GameObject platform = Create("Platform", null, new Vector3(10, 0, 0));
-fxMove move = platform.AddComponent<fxMove>();
-move.timeToMove = 0.5f;
+fxMove move = CreatePlatform();
 move.stopTime = 0.5f;
 move.offsetTime = 0.2f;
-Create("0", platform, new Vector3(10, 0, 0));
-Create("1", platform, new Vector3(14, 0, 0));
-GameObject body = Create("Body", platform, new Vector3(10, 0, 0));
-body.AddComponent<Rigidbody>();
 
 for(int i = 0; i < 6; i++)
 {
-	Play(1f, platform);
-	Console.WriteLine((i + 1) + " s: body at " + body.transform.position);
+	Play(1f, move.gameObject);
+	Console.WriteLine((i + 1) + " s: body at " + move.transform.FindChild("Body").position);
 }
 
 Console.WriteLine("== Rotators");
@@ -78,12 +71,7 @@ for(int i = 0; i < 4; i++)
 }
 
 Console.WriteLine("== Spline");
-fx_spline spline = Create("Spline", null, Vector3.zero).AddComponent<fx_spline>();
-spline.density = 8;
-Create("a", spline.gameObject, new Vector3(0, 0, 0));
-Create("b", spline.gameObject, new Vector3(4, 0, 0));
-Create("c", spline.gameObject, new Vector3(4, 0, 4));
-Create("d", spline.gameObject, new Vector3(0, 0, 4));
+fx_spline spline = CreateSpline(8);
 spline.CreateSpline();
 Transform box = spline.transform.FindChild(fx_spline.SPLINES_BOX);
 Console.WriteLine(box.childCount + " points: " + string.Join(" ", box.Cast<Transform>().Select(point => point.position)));
@@ -100,46 +88,12 @@ for(int i = 0; i < 4; i++)
 }
 
 Console.WriteLine("== Collider view");
-Fx_ColliView2 view = Create("View", null, Vector3.zero).AddComponent<Fx_ColliView2>();
-view.mat = new Material();
-Create("Wall", view.gameObject, new Vector3(0, 0, 0)).AddComponent<BoxCollider>().size = new Vector3(2, 1, 4);
-BoxCollider floor = Create("Floor", view.gameObject, new Vector3(0, -1, 0)).AddComponent<BoxCollider>();
-floor.size = new Vector3(-3, 1, -2);
-floor.center = new Vector3(0, 0.5f, 0);
+Fx_ColliView2 view = CreateView();
 Play(dt, view.gameObject);
-
-foreach(Transform child in view.transform)
-{
-	Console.WriteLine(child.name + " mesh: " + string.Join(" ", child.GetComponent<MeshFilter>().mesh.vertices));
-}
+Console.WriteLine("Box mesh: " + string.Join(" ", view.transform.FindChild("Box").GetComponent<MeshFilter>().mesh.vertices));
 
 Console.WriteLine("== Gizmos");
 spline.OnDrawGizmos();
 move.OnDrawGizmos();
 swing.OnDrawGizmos();
 view.OnDrawGizmos();
-
-GameObject Create(string name, GameObject parent, Vector3 position)
-{
-	GameObject go = new GameObject(name);
-	go.transform.parent = parent == null ? null : parent.transform;
-	go.transform.position = position;
-	return go;
-}
-
-Button AddButton(string name, GameObject parent, Button.ButtonType type)
-{
-	Button button = Create(name, parent, Vector3.zero).AddComponent<Button>();
-	button.gameObject.AddComponent<MeshRenderer>();
-	button.type = type;
-	button.closeWhenShow = new GameObject[0];
-	return button;
-}
-
-void Play(float seconds, params GameObject[] objects)
-{
-	for(int i = 0; i < Math.Round(seconds / dt); i++)
-	{
-		PlayerLoop.Frame(dt, objects);
-	}
-}

@@ -3,14 +3,13 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Scene;
 
 // the engine's Time, PlayerPrefs, coroutines and Console are shared: one test at a time
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 public class JobTests
 {
-	const float dt = 0.01f;
-
 	#region menu buttons
 
 	[Fact]
@@ -19,7 +18,7 @@ public class JobTests
 		GameObject panel = Create("Panel", null, Vector3.zero);
 		GameObject options = Create("Options", null, Vector3.zero);
 		options.SetActive(false);
-		Button button = AddButton(panel, Button.ButtonType.show_this);
+		Button button = AddButton("Button", panel, Button.ButtonType.show_this);
 		button.showThis = options;
 		button.closeWhenShow = new GameObject[] { panel };
 
@@ -40,25 +39,25 @@ public class JobTests
 	public void ButtonPress_ActsByTypeAndExitQuitsOnly()
 	{
 		GameObject target = Create("Target", null, Vector3.zero);
-		Button close = AddButton(null, Button.ButtonType.close_this);
+		Button close = AddButton("Close", null, Button.ButtonType.close_this);
 		close.closeThis = target;
 		Press(close);
 		Assert.False(target.activeSelf);
 
 		target.SetActive(true);
 		GameObject shown = Create("Shown", null, Vector3.zero);
-		Button nothing = AddButton(null, Button.ButtonType.nothing);
+		Button nothing = AddButton("Nothing", null, Button.ButtonType.nothing);
 		nothing.closeWhenShow = new GameObject[] { target };
 		nothing.showThis = shown;
 		shown.SetActive(false);
 		Press(nothing);
 		Assert.True(!target.activeSelf && !shown.activeSelf);
 
-		Button load = AddButton(null, Button.ButtonType.load_scene);
+		Button load = AddButton("Load", null, Button.ButtonType.load_scene);
 		load.loadScene = "level1_2";
 		Assert.Equal(new[] { "Application.LoadLevel level1_2" }, Output(() => Press(load)));
 
-		Button exit = AddButton(null, Button.ButtonType.show_this);
+		Button exit = AddButton("Exit", null, Button.ButtonType.show_this);
 		exit.isExit = true;
 		exit.showThis = shown;
 		Assert.Equal(new[] { "Application.Quit" }, Output(() => Press(exit)));
@@ -70,8 +69,8 @@ public class JobTests
 	{
 		GameObject menu = Create("Menu", null, Vector3.zero);
 		menu.AddComponent<ButtonLock>();
-		Button pressed = AddButton(menu, Button.ButtonType.nothing);
-		Button other = AddButton(menu, Button.ButtonType.nothing);
+		Button pressed = AddButton("Pressed", menu, Button.ButtonType.nothing);
+		Button other = AddButton("Other", menu, Button.ButtonType.nothing);
 
 		other.gameObject.SendMessage("OnMouseDown");
 		Play(0.5f);
@@ -111,11 +110,8 @@ public class JobTests
 	[Fact]
 	public void ColliView_Start_MakesAQuadOnEachCollider()
 	{
-		Fx_ColliView2 view = Create("View", null, Vector3.zero).AddComponent<Fx_ColliView2>();
-		view.mat = new Material();
-		BoxCollider coll = Create("Box", view.gameObject, Vector3.zero).AddComponent<BoxCollider>();
-		coll.size = new Vector3(-2, 1, 4);
-		coll.center = new Vector3(0, 0, 1);
+		Fx_ColliView2 view = CreateView();
+		BoxCollider coll = view.transform.FindChild("Box").GetComponent<BoxCollider>();
 		MeshFilter kept = coll.gameObject.AddComponent<MeshFilter>();
 
 		PlayerLoop.Frame(dt, view.gameObject);
@@ -123,20 +119,14 @@ public class JobTests
 		Assert.Equal("(2, 1, 4)", coll.size.ToString());
 		Assert.Same(kept, coll.GetComponent<MeshFilter>());
 		Assert.Same(view.mat, coll.GetComponent<MeshRenderer>().material);
-		Assert.Equal("(1, -0.5, 3) (1, 0.5, 3) (-1, -0.5, 3) (-1, 0.5, 3)", string.Join(" ", kept.mesh.vertices));
+		Assert.Equal("(1, 0.5, 3) (1, 1.5, 3) (-1, 0.5, 3) (-1, 1.5, 3)", string.Join(" ", kept.mesh.vertices));
 		Assert.Equal(new[] { 2, 1, 0, 3, 1, 2 }, kept.mesh.triangles);
 	}
 
 	[Fact]
 	public void ColliView_Gizmos_DrawACubeForEachCollider()
 	{
-		Fx_ColliView2 view = Create("View", null, Vector3.zero).AddComponent<Fx_ColliView2>();
-		Create("Plain", view.gameObject, Vector3.zero);
-		BoxCollider coll = Create("Box", view.gameObject, new Vector3(3, 0, 0)).AddComponent<BoxCollider>();
-		coll.size = new Vector3(-2, 1, 1);
-		coll.center = new Vector3(0, 1, 0);
-
-		Assert.Equal(new[] { "Gizmos.DrawCube (3, 1, 0) (2, 1, 1) RGBA(0.1, 1, 0, 0.2)" }, Output(view.OnDrawGizmos));
+		Assert.Equal(new[] { "Gizmos.DrawCube (3, 1, 1) (2, 1, 4) RGBA(0.1, 1, 0, 0.2)" }, Output(CreateView().OnDrawGizmos));
 	}
 
 	#endregion
@@ -303,61 +293,13 @@ public class JobTests
 
 	#region scene
 
-	static GameObject Create(string name, GameObject parent, Vector3 position)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent == null ? null : parent.transform;
-		go.transform.position = position;
-		return go;
-	}
-
-	static Button AddButton(GameObject parent, Button.ButtonType type)
-	{
-		Button button = Create("Button", parent, Vector3.zero).AddComponent<Button>();
-		button.gameObject.AddComponent<MeshRenderer>();
-		button.type = type;
-		button.closeWhenShow = new GameObject[0];
-		return button;
-	}
-
 	static void Press(Button button)
 	{
 		button.gameObject.SendMessage("OnMouseDown");
 		Play(0.6f);
 	}
 
-	// markers "1" and "2" (the first number found), from a platform at x = 10 to x = 14
-	static fxMove CreatePlatform()
-	{
-		fxMove move = Create("Platform", null, new Vector3(10, 0, 0)).AddComponent<fxMove>();
-		move.timeToMove = 0.5f;
-		Create("Body", move.gameObject, new Vector3(7, 0, 0)).AddComponent<Rigidbody>();
-		Create("2", move.gameObject, new Vector3(14, 0, 0));
-		Create("1", move.gameObject, new Vector3(10, 0, 0));
-		return move;
-	}
-
-	// nodes named out of order round a square of side 4
-	static fx_spline CreateSpline(float density)
-	{
-		fx_spline spline = Create("Spline", null, Vector3.zero).AddComponent<fx_spline>();
-		spline.density = density;
-		Create("d", spline.gameObject, new Vector3(0, 0, 4));
-		Create("b", spline.gameObject, new Vector3(4, 0, 0));
-		Create("a", spline.gameObject, new Vector3(0, 0, 0));
-		Create("c", spline.gameObject, new Vector3(4, 0, 4));
-		return spline;
-	}
-
 	static string Up(fxRotate rotate) => (rotate.rigidbody.rotation * Vector3.up).ToString();
-
-	static void Play(float seconds, params GameObject[] objects)
-	{
-		for(int i = 0; i < Math.Round(seconds / dt); i++)
-		{
-			PlayerLoop.Frame(dt, objects);
-		}
-	}
 
 	static string Calls(Action draw) => string.Join(", ", Output(draw).GroupBy(line => line.Split(' ')[0].Substring(7) + " " + line.Substring(line.LastIndexOf('('))).Select(calls => calls.Count() + " " + calls.Key));
 

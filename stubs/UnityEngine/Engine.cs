@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using N = System.Numerics;
 
 namespace UnityEngine;
 
@@ -44,7 +43,7 @@ public static class Application
 public static class Gizmos
 {
 	public static Color color = Color.white;
-	public static Matrix4x4 matrix = new Matrix4x4 { numerics = N.Matrix4x4.Identity };
+	public static Matrix4x4 matrix;
 
 	public static void DrawCube(Vector3 center, Vector3 size) => Print("DrawCube", matrix.MultiplyPoint(center), size);
 	public static void DrawSphere(Vector3 center, float radius) => Print("DrawSphere", center, radius);

@@ -96,8 +96,6 @@ public struct Quaternion
 
 	public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(a.numerics * b.numerics);
 	public static Vector3 operator *(Quaternion q, Vector3 v) => new Vector3(N.Vector3.Transform(v.numerics, q.numerics));
-
-	public override string ToString() => Mathf.Format(numerics.X, numerics.Y, numerics.Z, numerics.W);
 }
 
 public struct Matrix4x4
