@@ -61,7 +61,7 @@ public static class Gizmos
 public static class PlayerLoop
 {
 	private static readonly HashSet<MonoBehaviour> started = new HashSet<MonoBehaviour>();
-	private static List<(IEnumerator routine, float wait)> waiting = new List<(IEnumerator, float)>();
+	private static readonly List<(MonoBehaviour owner, IEnumerator routine, float wait)> waiting = new List<(MonoBehaviour, IEnumerator, float)>();
 
 	// one frame of dt seconds over the objects and their children
 	public static void Frame(float dt, params GameObject[] objects)
@@ -80,28 +80,37 @@ public static class PlayerLoop
 		behaviours.ForEach(behaviour => GameObject.Call(behaviour, "FixedUpdate"));
 		behaviours.ForEach(behaviour => GameObject.Call(behaviour, "Update"));
 
-		List<(IEnumerator routine, float wait)> due = waiting;
-		waiting = new List<(IEnumerator, float)>();
-
-		foreach((IEnumerator routine, float wait) in due)
+		// those waiting, unless stopped meanwhile
+		foreach((MonoBehaviour owner, IEnumerator routine, float wait) in waiting.ToArray())
 		{
+			if(!waiting.Remove((owner, routine, wait)))
+			{
+				continue;
+			}
+
 			if(wait - dt > 1e-4f)
 			{
-				waiting.Add((routine, wait - dt));
+				waiting.Add((owner, routine, wait - dt));
 			}
 			else
 			{
-				Resume(routine);
+				Resume(owner, routine);
 			}
 		}
 	}
 
 	// runs the routine up to its next yield, and keeps it while it waits
-	internal static void Resume(IEnumerator routine)
+	internal static void Resume(MonoBehaviour owner, IEnumerator routine)
 	{
 		if(routine.MoveNext())
 		{
-			waiting.Add((routine, (routine.Current as WaitForSeconds)?.seconds ?? 0f));
+			waiting.Add((owner, routine, (routine.Current as WaitForSeconds)?.seconds ?? 0f));
 		}
+	}
+
+	internal static void Disable(MonoBehaviour[] behaviours)
+	{
+		waiting.RemoveAll(entry => behaviours.Contains(entry.owner));
+		Array.ForEach(behaviours, behaviour => GameObject.Call(behaviour, "OnDisable"));
 	}
 }

@@ -26,9 +26,12 @@ public class GameObject : Object
 	public Transform transform { get; }
 	public bool activeSelf { get; private set; } = true;
 
+	// made inactive, its behaviours stop their coroutines and hear OnDisable
 	public void SetActive(bool value)
 	{
+		MonoBehaviour[] disabled = value ? new MonoBehaviour[0] : transform.GetComponentsInChildren<MonoBehaviour>();
 		activeSelf = value;
+		PlayerLoop.Disable(disabled);
 	}
 
 	// a component of T or of a type derived from it
@@ -46,18 +49,13 @@ public class GameObject : Object
 
 	public void SendMessage(string methodName)
 	{
-		if(components.ToList().Count(component => Call(component, methodName)) == 0)
-		{
-			Console.WriteLine("SendMessage " + methodName + " has no receiver!");
-		}
+		components.ToList().ForEach(component => Call(component, methodName));
 	}
 
-	// calls the method of that name, public or not, on the component; false where it has none
-	internal static bool Call(Component component, string methodName)
+	// calls the method of that name, public or not, on the component, where it has one
+	internal static void Call(Component component, string methodName)
 	{
-		MethodInfo method = component.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes);
-		method?.Invoke(component, null);
-		return method != null;
+		component.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes)?.Invoke(component, null);
 	}
 }
 
@@ -76,14 +74,19 @@ public class Component : Object
 
 	public T GetComponent<T>() where T : Component => gameObject.GetComponent<T>();
 
-	// those of this object, then those of every object under it
-	public T[] GetComponentsInChildren<T>() where T : Component
+	// those of this object, then those of every object under it; inactive ones only when asked
+	public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component
 	{
+		if(!includeInactive && !gameObject.activeSelf)
+		{
+			return new T[0];
+		}
+
 		List<T> found = gameObject.components.OfType<T>().ToList();
 
 		foreach(Transform child in transform)
 		{
-			found.AddRange(child.GetComponentsInChildren<T>());
+			found.AddRange(child.GetComponentsInChildren<T>(includeInactive));
 		}
 
 		return found.ToArray();
@@ -141,7 +144,7 @@ public class MonoBehaviour : Component
 	// runs the routine at once up to its first yield; the player loop resumes it
 	public void StartCoroutine(IEnumerator routine)
 	{
-		PlayerLoop.Resume(routine);
+		PlayerLoop.Resume(this, routine);
 	}
 }
 
