@@ -46,11 +46,12 @@ public static class Scene
 		return spline;
 	}
 
-	// a box collider of negative width at x = 3
+	// a child with no collider, and a box collider of negative width at x = 3
 	public static Fx_ColliView2 CreateView()
 	{
 		Fx_ColliView2 view = Create("View", null, Vector3.zero).AddComponent<Fx_ColliView2>();
 		view.mat = new Material();
+		Create("Plain", view.gameObject, Vector3.zero);
 		BoxCollider coll = Create("Box", view.gameObject, new Vector3(3, 0, 0)).AddComponent<BoxCollider>();
 		coll.size = new Vector3(-2, 1, 4);
 		coll.center = new Vector3(0, 1, 1);

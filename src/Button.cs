@@ -31,7 +31,12 @@ public class Button : ButtonSimple
 	{
 		renderer.enabled = false;
 		ButtonLocked = true;
-		StartCoroutine(LockObject());
+
+		//Action может скрыть саму кнопку
+		if(lockObject != null)
+		{
+			lockObject.GetComponent<ButtonLock>().StartCoroutine(LockObject());
+		}
 
 		for(int i = 0; i < 5; i++)
 		{

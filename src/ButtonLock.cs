@@ -19,9 +19,14 @@ public class ButtonLock : MonoBehaviour
 		SetLocked(false);
 	}
 
+	public void OnDisable()
+	{
+		SetLocked(false);
+	}
+
 	private void SetLocked(bool locked)
 	{
-		foreach(ButtonSimple button in GetComponentsInChildren<ButtonSimple>())
+		foreach(ButtonSimple button in GetComponentsInChildren<ButtonSimple>(true))
 		{
 			button.ButtonLocked = locked;
 		}

@@ -40,6 +40,11 @@ public class Fx_ColliView2 : MonoBehaviour
 	{
 		foreach(Transform go in transform)
 		{
+			if(go.GetComponent<BoxCollider>() == null)
+			{
+				continue;
+			}
+
 			MeshFilter meshF = go.gameObject.GetComponent<MeshFilter>();
 			if(meshF == null)
 			{

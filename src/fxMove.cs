@@ -31,9 +31,9 @@ public class fxMove : MonoBehaviour
 
 		int index = 0;
 
-		Transform startTr;
+		Transform startTr = null;
 
-		while(true)
+		while(index < transform.GetChildCount())
 		{
 			startTr = transform.FindChild(string.Format("{0}", index));
 
@@ -47,6 +47,9 @@ public class fxMove : MonoBehaviour
 		}
 
 		Transform stopTr = transform.FindChild(string.Format("{0}", index+1));
+
+		if(startTr == null || stopTr == null)
+			return;
 
 		Gizmos.color = Color.white;
 		Gizmos.DrawSphere(startTr.position, 0.1f);
@@ -59,9 +62,9 @@ public class fxMove : MonoBehaviour
 
 		int index = 0;
 
-		Transform startTr;
+		Transform startTr = null;
 
-		while(true)
+		while(index < transform.GetChildCount())
 		{
 			startTr = transform.FindChild(string.Format("{0}", index));
 
@@ -75,6 +78,9 @@ public class fxMove : MonoBehaviour
 		}
 
 		Transform stopTr = transform.FindChild(string.Format("{0}", index+1));
+
+		if(startTr == null || stopTr == null)
+			return;
 
 		this.startTr = startTr.localPosition;
 		this.stopTr = stopTr.localPosition;
@@ -90,6 +96,9 @@ public class fxMove : MonoBehaviour
 
 	public void FixedUpdate()
 	{
+		if(objBody == null)
+			return;
+
 		if(offsetTime > 0)
 		{
 			offsetTime -= Time.deltaTime;

@@ -83,7 +83,7 @@ public class fx_splineMove : MonoBehaviour
 				if(indexA == 0)
 				{
 					tme.position = paths[0];
-					rme.rotation = Quaternion.FromToRotation(Vector3.right, paths[indexA] - tme.position);
+					rme.rotation = Quaternion.FromToRotation(Vector3.right, paths[(indexA + 1) % paths.Length] - tme.position);
 			
 					return;
 				}
@@ -110,7 +110,7 @@ public class fx_splineMove : MonoBehaviour
 		}
 
 		///ставим в fixedUpdate
-		rme.MovePosition(rme.position + dir.normalized * (timeRun * Time.deltaTime));
+		rme.MovePosition(rme.position + dir.normalized * Mathf.Min(timeRun * Time.deltaTime, distance));
 	}
 
 	#endregion

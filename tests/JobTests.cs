@@ -69,21 +69,31 @@ public class JobTests
 	{
 		GameObject menu = Create("Menu", null, Vector3.zero);
 		menu.AddComponent<ButtonLock>();
-		Button pressed = AddButton("Pressed", menu, Button.ButtonType.nothing);
+		GameObject panel = Create("Panel", menu, Vector3.zero);
+		Button pressed = AddButton("Pressed", panel, Button.ButtonType.nothing);
 		Button other = AddButton("Other", menu, Button.ButtonType.nothing);
+		Button hidden = AddButton("Hidden", panel, Button.ButtonType.nothing);
 
 		other.gameObject.SendMessage("OnMouseDown");
 		Play(0.5f);
 		Assert.False(pressed.ButtonLocked);
 
+		// hiding its own panel, then the menu, ends the lock too
 		pressed.lockObject = menu;
+		pressed.closeWhenShow = new GameObject[] { panel };
 		pressed.gameObject.SendMessage("OnMouseDown");
 		Play(0.5f);
 		Assert.True(other.ButtonLocked);
 		other.gameObject.SendMessage("OnMouseDown");
 		Assert.True(other.renderer.enabled);
 		Play(0.6f);
-		Assert.False(other.ButtonLocked);
+		Assert.False(other.ButtonLocked || hidden.ButtonLocked);
+
+		panel.SetActive(true);
+		pressed.closeWhenShow = new GameObject[] { menu };
+		Press(pressed);
+		Play(0.5f);
+		Assert.False(other.ButtonLocked || hidden.ButtonLocked);
 	}
 
 	#endregion
@@ -172,7 +182,13 @@ public class JobTests
 		fxMove move = CreatePlatform();
 
 		Assert.Equal(new[] { "Gizmos.DrawSphere (10, 0, 0) 0.1 RGBA(1, 1, 1, 1)", "Gizmos.DrawSphere (14, 0, 0) 0.1 RGBA(1, 0, 0, 1)" }, Output(move.OnDrawGizmos));
-		Assert.Empty(Output(Create("Empty", null, Vector3.zero).AddComponent<fxMove>().OnDrawGizmos));
+
+		// no "3", then no number at all: no gizmo, no error
+		move.transform.FindChild("1").name = "a";
+		Assert.Empty(Output(move.OnDrawGizmos));
+		Play(dt, move.gameObject);
+		move.transform.FindChild("2").name = "b";
+		Assert.Empty(Output(move.OnDrawGizmos));
 	}
 
 	#endregion
@@ -269,10 +285,11 @@ public class JobTests
 	}
 
 	[Theory]
-	[InlineData(fx_splineMove.MoveType.close, "(4, 0, 0.92)")]
-	[InlineData(fx_splineMove.MoveType.open, "(3.12, 0, 4)")]
-	[InlineData(fx_splineMove.MoveType.pingPong, "(0.96, 0, 3.969)")]
-	public void SplineFollower_RunsThePointsByMoveType(fx_splineMove.MoveType type, string position)
+	[InlineData(fx_splineMove.MoveType.close, 4, "(4, 0, 0.92)")]
+	[InlineData(fx_splineMove.MoveType.close, 15, "(0.45, 0, 0)")]
+	[InlineData(fx_splineMove.MoveType.open, 4, "(3.12, 0, 4)")]
+	[InlineData(fx_splineMove.MoveType.pingPong, 4, "(0.96, 0, 3.969)")]
+	public void SplineFollower_RunsThePointsByMoveType(fx_splineMove.MoveType type, float timeRun, string position)
 	{
 		fx_spline spline = CreateSpline(4);
 		spline.CreateSpline();
@@ -280,7 +297,7 @@ public class JobTests
 		follower.gameObject.AddComponent<Rigidbody>();
 		follower.fxSpline = spline;
 		follower.moveType = type;
-		follower.timeRun = 4;
+		follower.timeRun = timeRun;
 		follower.offsetTime = 0.5f;
 
 		Play(0.5f, follower.gameObject);

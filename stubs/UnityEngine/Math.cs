@@ -134,6 +134,7 @@ public static class Mathf
 	public static float Abs(float f) => MathF.Abs(f);
 	public static float Sin(float f) => MathF.Sin(f);
 	public static float Cos(float f) => MathF.Cos(f);
+	public static float Min(float a, float b) => MathF.Min(a, b);
 	public static float Lerp(float a, float b, float t) => a + (b - a) * Math.Clamp(t, 0f, 1f);
 
 	// t goes up to length and back down, again and again
