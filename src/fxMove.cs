@@ -7,8 +7,8 @@ public class fxMove : MonoBehaviour
 	public float stopTime;
 	public bool isLinearMove;
 
-	private Vector3 startTr;
-	private Vector3 stopTr;
+	private Vector3 startPos;
+	private Vector3 stopPos;
 
 	private Vector3 cellStop = Vector3.zero;
 	private float timer = 0;
@@ -82,8 +82,8 @@ public class fxMove : MonoBehaviour
 		if(startTr == null || stopTr == null)
 			return;
 
-		this.startTr = startTr.localPosition;
-		this.stopTr = stopTr.localPosition;
+		startPos = startTr.localPosition;
+		stopPos = stopTr.localPosition;
 
 		foreach(Transform child in transform)
 		{
@@ -128,24 +128,24 @@ public class fxMove : MonoBehaviour
 
 		Vector3 p = transform.position;
 
-		objBody.rigidbody.MovePosition(p + Vector3.Lerp(this.startTr, this.stopTr, r));
+		objBody.rigidbody.MovePosition(p + Vector3.Lerp(startPos, stopPos, r));
 
-		if((startTr - objBody.localPosition).magnitude < 0.5f)
+		if((startPos - objBody.localPosition).magnitude < 0.5f)
 		{
-			if((cellStop - startTr).magnitude >= 0.5f)
+			if((cellStop - startPos).magnitude >= 0.5f)
 			{
 				currStopTime = stopTime;
-				cellStop = startTr;
+				cellStop = startPos;
 				return;
 			}
 		}
 
-		if((stopTr - objBody.localPosition).magnitude < 0.5f)
+		if((stopPos - objBody.localPosition).magnitude < 0.5f)
 		{
-			if((cellStop - stopTr).magnitude >= 0.5f)
+			if((cellStop - stopPos).magnitude >= 0.5f)
 			{
 				currStopTime = stopTime;
-				cellStop = stopTr;
+				cellStop = stopPos;
 			}
 		}
 	}
