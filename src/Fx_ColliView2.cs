@@ -74,13 +74,12 @@ public class Fx_ColliView2 : MonoBehaviour
 			bcoll.size = size;
 
 			Vector3 center = bcoll.center;
-			Vector3 size2 = bcoll.size;
 
 			mesh.vertices = new Vector3[] {
-				new Vector3( 0.5f * size2.x + center.x, -0.5f * size2.y + center.y,  0.5f * size2.z + center.z),
-				new Vector3( 0.5f * size2.x + center.x,  0.5f * size2.y + center.y,  0.5f * size2.z + center.z),
-				new Vector3(-0.5f * size2.x + center.x, -0.5f * size2.y + center.y,  0.5f * size2.z + center.z),
-				new Vector3(-0.5f * size2.x + center.x,  0.5f * size2.y + center.y,  0.5f * size2.z + center.z)
+				new Vector3( 0.5f * size.x + center.x, -0.5f * size.y + center.y,  0.5f * size.z + center.z),
+				new Vector3( 0.5f * size.x + center.x,  0.5f * size.y + center.y,  0.5f * size.z + center.z),
+				new Vector3(-0.5f * size.x + center.x, -0.5f * size.y + center.y,  0.5f * size.z + center.z),
+				new Vector3(-0.5f * size.x + center.x,  0.5f * size.y + center.y,  0.5f * size.z + center.z)
 			};
 
 			mesh.triangles = new int[] {
