@@ -209,19 +209,19 @@ public class fx_spline : MonoBehaviour
 	{
 		List<Transform> list = new List<Transform>();
 		Transform trans = transform;
-		Transform temp = null;
+		Transform child = null;
 		int len = trans.GetChildCount();
 
 		for (int i = 0; i < len; i++)
 		{
-			temp = trans.GetChild(i);
+			child = trans.GetChild(i);
 
-			if(temp.name == SPLINES_BOX)
+			if(child.name == SPLINES_BOX)
 			{
 				continue;
 			}
 
-			list.Add(temp);
+			list.Add(child);
 		}
 
 		list.Sort((a, b) => a.name.CompareTo(b.name));
