@@ -40,7 +40,8 @@ public class Fx_ColliView2 : MonoBehaviour
 	{
 		foreach(Transform go in transform)
 		{
-			if(go.GetComponent<BoxCollider>() == null)
+			BoxCollider bcoll = go.GetComponent<BoxCollider>();
+			if(bcoll == null)
 			{
 				continue;
 			}
@@ -63,8 +64,6 @@ public class Fx_ColliView2 : MonoBehaviour
 
 			Mesh mesh = new Mesh();
 			mesh.Clear();
-			
-			BoxCollider bcoll = go.GetComponent<BoxCollider>();
 
 			//коллизия не должна иметь отрицательные значения
 			Vector3 size = bcoll.size;
